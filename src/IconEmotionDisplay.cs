@@ -1,4 +1,5 @@
 using UnityEngine;
+using Emotion = PenguinEmotion.Emotion;
 
 public partial class IconEmotionDisplay : MonoBehaviour {
 

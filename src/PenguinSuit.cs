@@ -52,6 +52,7 @@ public class PenguinSuit : MonoBehaviour
         Wizard,
         Accountant,
         Taco,
+        None,
     }
 
     public Type currentSelectedType;
