@@ -116,7 +116,7 @@ public class AdManager : MonoBehaviour
                 case AdType.Continue:
                     // Spends one replay, which matches the check in OnContinueShowAd.
                     GameManager.Instance.currentReplay--;
-                    GameManager.Instance.SetState(GameManager.State.Play);
+                    GameManager.Instance.SetState(GameManager.State.Play, true);
                     SpawnManager.Instance.RemoveAllPenguins();
                     GameUI.Instance.WatchedContinue();
                     GameManager.Instance.allowPause = true;

@@ -556,7 +556,7 @@ public class CameraItemHandle : MonoBehaviour
             inputPosition = Input.mousePosition;
         }
 
-        if (GameManager.Instance.currentState != GameManager.State.Play && (GameManager.Instance.currentMenuState != GameManager.MenuState.Character || GameManager.Instance.currentMenuState != GameManager.MenuState.Gatcha))
+        if (GameManager.Instance.currentState != GameManager.State.Play && GameManager.Instance.currentMenuState != GameManager.MenuState.Character && GameManager.Instance.currentMenuState != GameManager.MenuState.Gatcha)
             return;
 
         if (!InputManager.Instance.allowInput)

@@ -20,6 +20,7 @@ public class Coin : MonoBehaviour {
     public void OnSpawn()
     {
         interval = LifeInterval;
+        isBonus = false;
         
         coinParent.SetActive(true);
         idle.SetActive(true);
@@ -63,10 +64,11 @@ public class Coin : MonoBehaviour {
     {
         interval -= Time.deltaTime;
       
-        if (interval < 0 && !isBonus)
+        if (interval < 0 && !isBonus && !collected)
         {
             CoinSpawner.Instance.RemoveCoin(gameObject);
             coinParent.SetActive(false);
+            return;
         }
 
        

@@ -13,6 +13,6 @@ public class MixVolume : MonoBehaviour
 
     public void SetSFXLevel(float sfxLvl)
     {
-        mainMixer.SetFloat("sfxVolume", sfxLvl);
+        mainMixer.SetFloat("fxVolume", sfxLvl);
     }
 }
