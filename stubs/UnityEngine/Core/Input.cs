@@ -83,7 +83,7 @@ public static class Input
                 if (changed) break;
                 if (hasTouch) { touch.phase = TouchPhase.Ended; changed = true; break; } // a new press lifts the old finger first
                 queue.Dequeue();
-                hasTouch = true;
+                hasTouch = true; touch = new Touch { position = p, phase = TouchPhase.Began };
                 before = p;
                 changed = true; break;
             }

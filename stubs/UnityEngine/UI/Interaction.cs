@@ -20,7 +20,11 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public static bool IsVisible(GameObject go) => go != null && go.activeInHierarchy && Groups(go, false);
+        public static bool IsVisible(GameObject go) => go != null && go.activeInHierarchy && OnScreen(go.transform) && Groups(go, false);
+
+        // A UI element whose centre lies off the screen (a panel slid away) does not show.
+        static bool OnScreen(Transform t) =>
+            !(t is RectTransform) || (t.position.x >= 0 && t.position.x <= Screen.width && t.position.y >= 0 && t.position.y <= Screen.height);
 
         public static bool IsPressable(Selectable s) =>
             s != null && s.enabled && s.interactable && IsVisible(s.gameObject) && Groups(s.gameObject, true);
