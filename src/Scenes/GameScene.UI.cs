@@ -242,7 +242,9 @@ public static partial class GameScene
 		p.replayButton = Btn("replayButton", t, 0, -250, ui.OnReplay, "REPLAY", 0).transform;
 		p.homeButton = Btn("homeButton", t, -300, -450, ui.OnMenu, "HOME", 0).transform;
 		p.tweetButton = Btn("tweetButton", t, 300, -450, null, "SHARE", 0).transform;
-		p.watchButton = Btn("watchButton", t, 0, -650, ui.OnDoubleShowAd, "DOUBLE COINS", 0).transform;
+		var watch = Btn("watchButton", t, 0, -650, ui.OnDoubleShowAd, "DOUBLE COINS", 0);
+		watch.onClick.AddListener(p.DisableInteraction);
+		p.watchButton = watch.transform;
 	}
 
 	static void Popup(GameUI ui, Transform c)
