@@ -381,6 +381,7 @@ public class GameManager : MonoBehaviour
 		{
 			combo++;
 			score += combo * scoreMul;
+			GameUI.Instance.OnUpdateScoreDisplay();
 			if (combo > bestCombo)
 			{
 				bestCombo = combo;
