@@ -38,6 +38,13 @@ static class Play
 
 	public static void Wait(float seconds) => Engine.Run(seconds);
 
+	/// <summary>Runs frames until the condition holds or the time is up; tells whether it holds.</summary>
+	public static bool Until(Func<bool> done, float max = 30)
+	{
+		for (int i = 0; i < max * 60 && !done(); i++) Engine.RunFrame();
+		return done();
+	}
+
 	public static void Click(string name)
 	{
 		Assert.True(Interaction.Click(name), "nothing to press named " + name);

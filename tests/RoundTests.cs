@@ -12,12 +12,6 @@ public class RoundTests
 {
 	static GameManager Game => Play.Game;
 
-	static bool Until(Func<bool> done, float max = 30)
-	{
-		for (int i = 0; i < max * 60 && !done(); i++) Engine.RunFrame();
-		return done();
-	}
-
 	// Runs frames; per frame, the penguins that came on that frame.
 	static List<Penguin[]> Arrivals(float seconds, Action each = null)
 	{
@@ -129,13 +123,13 @@ public class RoundTests
 		var b = On(Lane.ZU);
 		Boost(b);
 		Assert.True(b.rb.velocity.magnitude >= 10 && b.Speed < 10);
-		Assert.True(Until(() => !b.gameObject.activeSelf, 3));
+		Assert.True(Play.Until(() => !b.gameObject.activeSelf, 3));
 		Assert.True(Play.Shows("comboText: X 1"));
 		int shown = int.Parse(Play.Text("scoreDisplay"));
 		Assert.True(shown > 0);
 
 		Boost(a);
-		Assert.True(Until(() => !a.gameObject.activeSelf, 3));
+		Assert.True(Play.Until(() => !a.gameObject.activeSelf, 3));
 		Assert.True(Play.Shows("comboText: X 2"));
 		Assert.Equal(Play.Game.score.ToString(), Play.Text("scoreDisplay"));
 		Assert.True(int.Parse(Play.Text("scoreDisplay")) > shown);
@@ -153,7 +147,7 @@ public class RoundTests
 		b.transform.position = new Vector3(-1, 0, 1);
 		a.transform.position = new Vector3(-2.5f, 0, 1);
 		var panel = IconEmotionDisplay.Instance.iconPanel;
-		Assert.True(Until(() => panel.GetComponentInChildren<CloseCall>() != null, 2));
+		Assert.True(Play.Until(() => panel.GetComponentInChildren<CloseCall>() != null, 2));
 		Assert.Equal(5, (int)Game.score);
 		Play.Wait(0.3f);
 		Assert.True(Play.Shows("CLOSE CALL! +5"));
@@ -170,17 +164,17 @@ public class RoundTests
 		StartRound();
 		var spawner = CoinSpawner.Instance;
 		var corners = spawner.CoinSpawn.Select(s => s.transform.position).ToArray();
-		Assert.True(Until(() => spawner.Coins.Count > 0, 12));
+		Assert.True(Play.Until(() => spawner.Coins.Count > 0, 12));
 		var coin = spawner.Coins[0];
 		Assert.Contains(coin.transform.position, corners);
 		Play.Tap(Play.OnScreen(coin.transform.position));
 		Play.Wait(2);
 		Assert.Equal(("1", 1), (Play.Text("coinDisplay"), ObscuredPrefs.GetInt("coin")));
 
-		Assert.True(Until(() => spawner.Coins.Count > 0, 12));
+		Assert.True(Play.Until(() => spawner.Coins.Count > 0, 12));
 		coin = spawner.Coins[0];
 		int count = 0;
-		Assert.True(Until(() => { if (coin.activeSelf) count = Game.coinCount; return !coin.activeSelf; }, 12));
+		Assert.True(Play.Until(() => { if (coin.activeSelf) count = Game.coinCount; return !coin.activeSelf; }, 12));
 		Assert.Equal((count, count), ((int)Game.coinCount, ObscuredPrefs.GetInt("coin")));
 		Assert.DoesNotContain(coin, spawner.Coins);
 		Play.NoErrors();
@@ -191,7 +185,7 @@ public class RoundTests
 	public void Job08_CrashSlowsTime_ContinueCountdown_EndPanelCycles_BestScoreKept()
 	{
 		StartRound();
-		Assert.True(Until(() => Game.currentState == GameManager.State.Over, 40));
+		Assert.True(Play.Until(() => Game.currentState == GameManager.State.Over, 40));
 		Engine.RunFrame();
 		Assert.Equal(0.2f, Time.timeScale);
 		var dead = Play.Penguins().Where(p => p.currentState == Penguin.State.Dead).ToArray();
@@ -199,12 +193,12 @@ public class RoundTests
 		int score = Game.score;
 		Assert.True(score > 0);
 
-		Assert.True(Until(() => Play.Shows("continues: 2 CONTINUE(S)"), 5));
+		Assert.True(Play.Until(() => Play.Shows("continues: 2 CONTINUE(S)"), 5));
 		var timer = GameUI.Instance.continueSlideTimer;
 		float left = timer.value;
 		Play.Wait(2);
 		Assert.True(timer.value < left - 0.3f);
-		Assert.True(Until(() => Play.Shows("titleOne: SCORE"), 8));
+		Assert.True(Play.Until(() => Play.Shows("titleOne: SCORE"), 8));
 		Assert.True(Play.Shows("infoOne: " + score));
 		foreach (var title in new[] { "titleTwo: COINS COLLECTED", "titleOne: BEST COMBO", "titleTwo: TIME" })
 		{
@@ -288,7 +282,7 @@ public class RoundTests
 		var at = new List<int>();
 		for (int level = 1; level <= 3; level++)
 		{
-			Assert.True(Until(() => dm.difficultyLevel == level, 10));
+			Assert.True(Play.Until(() => dm.difficultyLevel == level, 10));
 			at.Add(Engine.frameCount);
 			spawn.Add(dm.GetSpawnDifficulty());
 			speed.Add(dm.GetPenguinRunningSpeed());

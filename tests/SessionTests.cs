@@ -11,8 +11,7 @@ public class SessionTests
 
 	static void UntilOver()
 	{
-		for (int i = 0; i < 600 && G.currentState != GameManager.State.Over; i++) Play.Wait(0.1f);
-		Assert.Equal(GameManager.State.Over, G.currentState);
+		Assert.True(Play.Until(() => G.currentState == GameManager.State.Over, 60));
 		Play.Wait(4);
 	}
 

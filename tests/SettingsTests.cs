@@ -100,8 +100,7 @@ public class SettingsTests
 		Play.Click("settingsBack");
 		Play.Wait(1);
 		Play.Click("playButton");
-		for (int i = 0; i < 120 && Play.Game.currentState != GameManager.State.Over; i++)
-			Play.Wait(0.5f);
+		Play.Until(() => Play.Game.currentState == GameManager.State.Over, 60);
 		int best = Play.Game.score;
 		Assert.True(best > 0);
 		Play.Click("CoinsButton");
