@@ -86,9 +86,6 @@ namespace DG.Tweening
         bool Live => tween != null && tween.IsActive();
 
         public void DOPlay() { if (!Live) CreateTween(); tween?.Play(); }
-        public void DOPause() { if (Live) tween.Pause(); }
-        public void DORestart() { if (!Live) CreateTween(); tween?.Restart(); }
-        public void DORewind() { if (Live) tween.Rewind(); }
         public void DOComplete() { if (Live) tween.Complete(); }
         public void DOKill() { tween?.Kill(); tween = null; }
     }
@@ -143,12 +140,5 @@ namespace DG.Tweening
             tween = tw.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetAutoKill(autoKill);
             if (!autoPlay) tw.Pause();
         }
-
-        bool Live => tween != null && tween.IsActive();
-
-        public void DOPlay() { if (!Live) CreateTween(); tween?.Play(); }
-        public void DOPause() { if (Live) tween.Pause(); }
-        public void DORestart() { if (!Live) CreateTween(); tween?.Restart(); }
-        public void DOKill() { tween?.Kill(); tween = null; }
     }
 }

@@ -128,13 +128,7 @@ namespace DG.Tweening
         // Public controls (DOTween's TweenExtensions).
         public void Kill(bool complete = false) => DoKill(complete);
         public void Complete() => DoComplete(false);
-        public void Complete(bool withCallbacks) => DoComplete(withCallbacks);
-        public void Rewind(bool includeDelay = true) => DoRewind(includeDelay);
-        public void Restart(bool includeDelay = true) { if (!active) return; DoRewind(includeDelay); playing = true; }
         public bool IsActive() => active;
-        public bool IsPlaying() => active && playing && !complete;
-        public bool IsComplete() => complete;
-        public float Duration(bool includeLoops = true) => includeLoops && loops > 1 ? duration * loops : duration;
     }
 
     public class Tweener : Tween
@@ -205,11 +199,6 @@ namespace DG.Tweening
         public static int Kill(object targetOrId, bool complete = false) => Each(targetOrId, t => t.DoKill(complete));
         public static int Complete(object targetOrId, bool withCallbacks = false) => Each(targetOrId, t => t.DoComplete(withCallbacks));
         public static int Rewind(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.DoRewind(includeDelay));
-        public static int Play(object targetOrId) => Each(targetOrId, t => t.Play());
-        public static int Pause(object targetOrId) => Each(targetOrId, t => t.Pause());
-        public static int Restart(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.Restart(includeDelay));
-        public static bool IsTweening(object targetOrId) => Each(targetOrId, t => { }) > 0;
-        public static int TotalPlayingTweens() { int n = 0; foreach (var t in tweens) if (t.IsPlaying()) n++; return n; }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             Make<float>(null, () => getter(), v => setter(v), endValue, duration, Mathf.LerpUnclamped, (a, b) => a + b);

@@ -50,12 +50,6 @@ public static class Application
     public static bool isPlaying => true;
     public static string version => "1.0";
     public static string persistentDataPath => Environment.CurrentDirectory;
-    /// <summary>Stand-in: the last URL passed to OpenURL.</summary>
-    public static string lastOpenedURL { get; private set; }
-    /// <summary>Stand-in: set once Quit was called.</summary>
-    public static bool quitRequested { get; private set; }
-    public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
-    public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
 }
 
 public static class Screen

@@ -23,10 +23,6 @@ public static class Engine
     public static int frameCount { get; private set; }
     /// <summary>Exceptions thrown by game code and Debug.LogError messages since the last Reset.</summary>
     public static readonly List<string> errors = new List<string>();
-    /// <summary>When true, exceptions from game code propagate out of RunFrame instead of being logged.</summary>
-    public static bool rethrowExceptions;
-    /// <summary>Called at the end of Reset, for stand-ins that keep static state.</summary>
-    public static event Action OnReset;
 
     // ---------------- frame loop ----------------
     public static void Run(float seconds) { int n = (int)Math.Round(seconds * 60f); for (int i = 0; i < n; i++) RunFrame(); }
@@ -79,7 +75,6 @@ public static class Engine
         Guard(() => DG.Tweening.DOTween.KillAll());
         PlayerPrefs.Load();
         errors.Clear();
-        OnReset?.Invoke();
     }
     static void Kill(GameObject go)
     {
@@ -399,7 +394,6 @@ public static class Engine
     internal static void LogException(Exception e)
     {
         Debug.LogException(e);
-        if (rethrowExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
     }
 
     // ---------------- coroutines ----------------

@@ -51,9 +51,6 @@ public static class Input
     public static void SimulateRelease() => queue.Enqueue((Ev.Release, default));
     /// <summary>A key goes down or up at the next frame.</summary>
     public static void SimulateKey(KeyCode key, bool down) => keyQueue.Enqueue((key, down));
-    /// <summary>True while queued simulated input has not been applied yet.</summary>
-    public static bool simulationPending => queue.Count > 0 || keyQueue.Count > 0;
-
     internal static void ResetState()
     {
         queue.Clear(); keyQueue.Clear(); held.Clear(); downNow.Clear(); upNow.Clear();

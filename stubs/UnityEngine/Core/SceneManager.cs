@@ -28,8 +28,6 @@ public static class SceneManager
     static LoadSceneMode pendingMode;
     static Scene active = new Scene(null, -1);
 
-    public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
     /// <summary>Stand-in only: appends a scene to the build list; build() creates its objects.</summary>
     public static void AddToBuild(string name, Action build) => buildList.Add((name, build));
     /// <summary>Stand-in only: empties the build list.</summary>
@@ -73,7 +71,6 @@ public static class SceneManager
         active = new Scene(buildList[i].name, i);
         Time.levelLoadTime = Time.time;
         Engine.Build(buildList[i].build);
-        sceneLoaded?.Invoke(active, mode);
     }
 
     /// <summary>Called by the engine at the end of each frame: async loads progress 0.3 a frame up to 0.9, then load once allowed.</summary>

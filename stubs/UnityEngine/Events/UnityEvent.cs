@@ -20,7 +20,6 @@ namespace UnityEngine.Events
         internal void Remove(Delegate d) { int i = Calls.LastIndexOf(d); if (i >= 0) Calls.RemoveAt(i); }
         internal Delegate[] Snapshot() => Calls.ToArray();
         public void RemoveAllListeners() => Calls.Clear();
-        public int GetListenerCount() => Calls.Count; // stand-in helper
     }
 
     [Serializable]
