@@ -112,6 +112,8 @@ public class CameraItemHandle : MonoBehaviour
         int charOIndex = 0;
         foreach (PenguinSuit.Type pType in System.Enum.GetValues(typeof(PenguinSuit.Type)))
         {
+            if (pType == PenguinSuit.Type.None)
+                continue;
             GameObject newChar = Instantiate(charObject);
             newChar.GetComponent<PenguinDisplay>().Init(pType);
             newChar.SetActive(false);
@@ -169,6 +171,7 @@ public class CameraItemHandle : MonoBehaviour
         charBG.GetComponent<SpriteRenderer>().DOFade(1, 0.5f);
         targetDiv = 0;
         currentDiv = 0;
+        smoothDiv = 0;
         charParent.transform.localPosition = new Vector3(0, charDisplayHeight, 0);
     }
     private int currentOpeningCost;

@@ -394,7 +394,7 @@ public class GameUI : MonoBehaviour
         settingsPanel.ClosePanel();
 
         environment.SetActive(true);
-        SpawnManager.Instance.SetState(SpawnManager.State.Menu);
+        SpawnManager.Instance.SetState(SpawnManager.State.PreviewSpawning);
 
         GameManager.Instance.ToggleEffect(true);
 

@@ -531,7 +531,7 @@ public class Penguin : MonoBehaviour
         penguinEmotion.SetEmotion(PenguinEmotion.Emotion.Silly);
         if (isTutorial && GameManager.Instance.currentFTEState == GameManager.FTEState.WaitForSlide)
         {
-            GameManager.Instance.currentFTEState = GameManager.FTEState.Sliding;
+            GameManager.Instance.SetFTEState(GameManager.FTEState.Sliding);
             rotator.Run = true;
             currentSuit.PlayTrail();
         }

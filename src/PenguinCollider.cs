@@ -13,7 +13,7 @@ public class PenguinCollider : MonoBehaviour
                 penguin.OnTriggerCollision(col, other.penguin);
             }
         }
-        else
+        else if (GameManager.Instance.currentState == GameManager.State.Over)
         {
             penguin.OnTriggerCollision(col, penguin);
         }

@@ -158,10 +158,13 @@ public static partial class GameScene
 		ui.characterGroup = p.gameObject.AddComponent<CanvasGroup>();
 		var t = p.transform;
 		p.homeButton = Btn("iapHomeButton", t, -400, 800, ui.OnBackToMain, "BACK").gameObject;
-		p.iapRarityObject = Img("iapRarityObject", t, 0, 650, 300, 80).gameObject;
-		p.rarityText = Tmp("rarityText", p.iapRarityObject.transform, "", 0, 0, 300);
+		// The rarity tag and description start as the first suit (Normal) shows them.
+		var rarity = Img("iapRarityObject", t, 0, 650, 300, 80);
+		rarity.color = tunables.GetRarityTabColor(PenguinData.Rarity.COMMON);
+		p.iapRarityObject = rarity.gameObject;
+		p.rarityText = Tmp("rarityText", p.iapRarityObject.transform, "COMMON", 0, 0, 300);
 		p.descriptionObject = UI("descriptionObject", t, 0, 550, 800, 100).gameObject;
-		p.descriptionText = Tmp("descriptionText", p.descriptionObject.transform, "", 0, 0, 800, 100);
+		p.descriptionText = Tmp("descriptionText", p.descriptionObject.transform, "MR. WOBBLE", 0, 0, 800, 100);
 		p.lockIcon = Img("lockIcon", t, 0, -550, 80, 80).gameObject;
 		ui.characterLockDisplay = Txt("characterLockDisplay", t, "", 0, -450);
 

@@ -16,6 +16,7 @@ public static partial class GameScene
 	static CameraItemHandle camItems;
 	static GameObject environment;
 	static ProcessProducts products;
+	static Tunables tunables;
 
 	public static void Build()
 	{
@@ -106,7 +107,7 @@ public static partial class GameScene
 		Add<PowerUpManager>("PowerUpManager");
 		Add<VibrationManager>("VibrationManager");
 
-		var tun = Add<Tunables>("Tunables");
+		var tun = tunables = Add<Tunables>("Tunables");
 		tun.commonTabColor = new Color(0.55f, 0.75f, 0.95f);
 		tun.rareTabColor = new Color(0.45f, 0.85f, 0.45f);
 		tun.superTabColor = new Color(1f, 0.8f, 0.2f);
