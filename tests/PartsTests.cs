@@ -149,4 +149,30 @@ public class PartsTests
 		Assert.Equal(-0.25f, Amount());
 		Play.NoErrors();
 	}
+
+	class Effect : BrateLor.Shaders.ImageEffects.IEBase
+	{
+		public Material Use(Shader s) { shader = s; return material; }
+		public Camera Cam => camera;
+	}
+
+	// Job 29
+	[Fact]
+	public void Job29_ImageEffectBuildsOneHiddenMaterial_FindsItsCamera_DisablingDestroysIt()
+	{
+		Engine.Reset();
+		var go = new GameObject("Effect");
+		var cam = go.AddComponent<Camera>();
+		var fx = go.AddComponent<Effect>();
+		var shader = Shader.Find("Hidden/BlitCopy");
+		var m = fx.Use(shader);
+		Assert.Same(m, fx.Use(shader));
+		Assert.Same(shader, m.shader);
+		Assert.Equal(HideFlags.HideAndDontSave, m.hideFlags);
+		Assert.Same(cam, fx.Cam);
+		fx.enabled = false;
+		Assert.True(m == null);
+		Assert.NotSame(m, fx.Use(shader));
+		Play.NoErrors();
+	}
 }

@@ -86,6 +86,19 @@ public class RoundTests
 			Assert.True(Vector3.Dot(ps[i].transform.position - at[i], ps[i].transform.forward) > 0.3f, ps[i].name);
 		var audio = AudioPlayer.Instance;
 		Assert.True(audio.currentMusicSource.isPlaying && audio.menuMusic.Contains(audio.currentMusicSource));
+		// With this seed two preview penguins meet at the crossing within seconds: that ends nothing.
+		UnityEngine.Random.InitState(20);
+		Play.Wait(20);
+		Assert.Equal(GameManager.State.Menu, Game.currentState);
+		Assert.False(Play.CanPress("closeButton") || Play.CanPress("replayButton"));
+		// Back from settings, penguins walk behind the menu again.
+		Play.Click("settingsButton");
+		Play.Wait(1);
+		Assert.Empty(Play.Penguins());
+		Play.Click("settingsBack");
+		Play.Wait(4);
+		Assert.Equal(SpawnManager.State.PreviewSpawning, SpawnManager.Instance.currentState);
+		Assert.NotEmpty(Play.Penguins());
 		Play.NoErrors();
 	}
 

@@ -48,6 +48,7 @@ public class SessionTests
 		Assert.Equal(GameManager.FTEState.WaitForSlide, G.currentFTEState);
 		Assert.StartsWith("THE WOBBLER STOPPED", Play.Text("fteText"));
 		SwipePenguin();
+		Assert.Equal("WHEW! THE WOBBLER MADE IT THROUGH SAFETLY.", Play.Text("fteText"));
 		Play.Wait(4);
 		Assert.Equal(GameManager.FTEState.WaitForSlide2, G.currentFTEState);
 		Assert.StartsWith("HOWEVER", Play.Text("fteText"));

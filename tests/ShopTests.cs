@@ -3,6 +3,7 @@ using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests
@@ -27,6 +28,12 @@ public class ShopTests
 		Play.Wait(1.5f);
 		Play.Swipe(mid, mid - step);
 		Play.Wait(2);
+	}
+
+	static void OnFirstSuit()
+	{
+		Assert.Equal((0, "MR. WOBBLE", "COMMON"), (GameUI.Instance.camItemHandle.currentSelectedChar, Play.Text("descriptionText"), Play.Text("rarityText")));
+		Assert.True(Play.CanPress("iapButtonToggle"));
 	}
 
 	// Job 15
@@ -84,6 +91,9 @@ public class ShopTests
 		suits.UnlockType(PenguinSuit.Type.Tux);
 		Play.Click("charButton");
 		Play.Wait(1.5f);
+		Assert.Equal(19, GameUI.Instance.camItemHandle.charObjects.Count);
+		OnFirstSuit();
+		Assert.Equal(Tunables.Instance.commonTabColor, GameUI.Instance.iapPanel.iapRarityObject.GetComponent<Image>().color);
 		Assert.False(Play.CanPress("iapButtonObject"));
 		Play.Click("iapButtonToggle");
 		Assert.True(suits.IsEnabledType(PenguinSuit.Type.Normal));
@@ -103,9 +113,17 @@ public class ShopTests
 		Assert.Equal("0.99", Play.Text("costText"));
 		Assert.True(Play.CanPress("iapButtonObject"));
 		Assert.False(Play.CanPress("iapButtonToggle"));
+		// Swiping back leaves the carousel moving; coming back starts clean on the first suit.
+		Play.Swipe(mid, mid + step * 0.3f);
+		Play.Wait(2);
 		Play.Click("iapHomeButton");
 		Play.Wait(1);
 		Assert.True(Play.CanPress("charButton"));
+		Play.Click("charButton");
+		Play.Wait(1.5f);
+		OnFirstSuit();
+		Play.Click("iapButtonToggle");
+		Assert.Equal(new[] { PenguinSuit.Type.Normal, PenguinSuit.Type.Tux }, suits.enabledSuits.OrderBy(t => t));
 		Play.NoErrors();
 	}
 
