@@ -64,7 +64,7 @@ public class GameManager : MonoBehaviour
 
 	public ObscuredInt coinCount = 0;
 	public ObscuredInt score = 0;
-	private float ranTime;
+	private int ranTime;
 
 	private DateTime epochStart;
 
@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour
 	public int maxReplays = 2;
 	public int currentReplay = 2;
 	public ObscuredFloat timeTillNextCoins = 3599; //1 hour
-	ObscuredFloat lastCollectTime = 0;
+	ObscuredInt lastCollectTime = 0;
 
 	public PowerUpManager.PowerUp currentPowerUp = PowerUpManager.PowerUp.None;
 
@@ -334,7 +334,7 @@ public class GameManager : MonoBehaviour
 	public void ResetAdTimer()
 	{
 		lastCollectTime = (int)((DateTime.UtcNow - epochStart).TotalSeconds);
-		ObscuredPrefs.SetFloat("time", lastCollectTime);
+		ObscuredPrefs.SetInt("time", lastCollectTime);
 	}
 
 	public void IncrementCoinInGame()
@@ -417,7 +417,7 @@ public class GameManager : MonoBehaviour
 
 		//Ad timer
 		epochStart = new DateTime(2018, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		lastCollectTime = ObscuredPrefs.GetFloat("time");
+		lastCollectTime = ObscuredPrefs.GetInt("time");
 		coinCountMain = ObscuredPrefs.GetInt("coin");
 		scoreMain = ObscuredPrefs.GetInt("score");
 	}

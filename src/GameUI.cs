@@ -690,7 +690,7 @@ public class GameUI : MonoBehaviour
 
     public bool CheckFTE()
     {
-        fte.isOn = ObscuredPrefs.GetInt("fte", 0) == 0 ? true : false;
+        fte.isOn = ObscuredPrefs.GetInt("fte", 0) == 1 ? true : false;
         
         return fte.isOn;
     }

@@ -122,11 +122,8 @@ public class IAPPanel : MonoBehaviour {
 
 			string productID = PenguinSuit.Instance.GetProductID(type);
     		Product product = CodelessIAPStoreListener.Instance.GetProduct(productID);
-    		if (product != null)
-    		{
-    			iapButton.productId = productID;
-    			costText.text = product.metadata.localizedPriceString;
-    		}
+    		iapButton.productId = productID;
+    		costText.text = product != null ? product.metadata.localizedPriceString : "";
 		}
 
 		

@@ -191,6 +191,11 @@ public class PenguinEmotion : MonoBehaviour
 
     public void SetNormal()
     {
+        if (isInit == false)
+        {
+            Init();
+        }
+
         currentEmotion = Emotion.Normal;
 
         UpdateEmotion();

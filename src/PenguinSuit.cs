@@ -232,6 +232,11 @@ public class PenguinSuit : MonoBehaviour
 
     public Type GetRandomLockedSuit()
     {
+        if (lockedSuits.Count == 0)
+        {
+            return PenguinSuit.Type.None;
+        }
+
         int random = Random.Range(0, lockedSuits.Count);
         return lockedSuits[random];
     }

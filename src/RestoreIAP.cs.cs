@@ -3,8 +3,8 @@
  * running platform and store. GameUI's blocker is shown first. OnTransactionsRestored later hides
  * it and shows a success or failure popup once a store reports back. Windows, Apple, Samsung and
  * CloudMoolah each use their own extension from the listener's ExtensionProvider. CloudMoolah's
- * state is reduced to a boolean before the shared handler runs. Any other platform only logs a
- * warning.
+ * state is reduced to a boolean before the shared handler runs. Any other platform logs a
+ * warning and reports a failed restore.
  */
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -50,6 +50,7 @@ public class RestoreIAP : MonoBehaviour
         {
             Debug.LogWarning(Application.platform.ToString() +
                 " is not a supported platform for the Codeless IAP restore button");
+            OnTransactionsRestored(false);
         }
     }
 

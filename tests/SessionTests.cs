@@ -121,7 +121,10 @@ public class SessionTests
 		Assert.Equal("50", Play.Text("coinMenuDisplay"));
 		Assert.Matches(@"^59:\d\d$", Play.Text("timeTillNextCoins"));
 		Assert.False(Play.CanPress("adButton") || Play.Shows("READY!"));
-		ObscuredPrefs.SetFloat("time", ObscuredPrefs.GetFloat("time") - 3700);
+		ObscuredPrefs.SetInt("time", ObscuredPrefs.GetInt("time") - 3000);
+		Play.Restart();
+		Assert.Matches(@"^09:5[89]$", Play.Text("timeTillNextCoins"));
+		ObscuredPrefs.SetInt("time", ObscuredPrefs.GetInt("time") - 700);
 		Play.Restart();
 		Assert.True(Play.CanPress("adButton") && Play.Shows("READY!"));
 		Play.NoErrors();

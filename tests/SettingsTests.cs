@@ -131,6 +131,7 @@ public class SettingsTests
 		Play.Click("fte");
 		Assert.True(Play.Game.isFTE);
 		Assert.Equal(1, ObscuredPrefs.GetInt("fte"));
+		Assert.True(GameUI.Instance.CheckFTE());
 		Play.Click("fte");
 		Assert.False(Play.Game.isFTE);
 		Assert.Equal(0, ObscuredPrefs.GetInt("fte"));

@@ -170,6 +170,14 @@ public class ShopTests
 		Play.Wait(1.5f);
 		Assert.True(Play.Shows("UNFORTUNATLY TRANSACTIONS CANNOT BE RESTORED AT THIS TIME."));
 		Assert.True(blocker.alpha < 0.01f && !blocker.blocksRaycasts);
+		Play.Click("okDisplay");
+		Play.Wait(1);
+		Application.platform = RuntimePlatform.Android;
+		try { Play.Click("RestoreButton"); }
+		finally { Application.platform = RuntimePlatform.IPhonePlayer; }
+		Play.Wait(1.5f);
+		Assert.True(Play.Shows("UNFORTUNATLY TRANSACTIONS CANNOT BE RESTORED AT THIS TIME."));
+		Assert.True(blocker.alpha < 0.01f && !blocker.blocksRaycasts);
 		Play.NoErrors();
 	}
 
