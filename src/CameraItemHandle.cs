@@ -332,12 +332,12 @@ public class CameraItemHandle : MonoBehaviour
 
     public void SettingCharPenguinIn()
     {
-        pCount++;
         if(settingCharObjects.Count > pCount)
         {
             PenguinDisplay p = settingCharObjects[pCount].GetComponent<PenguinDisplay>();
             p.animator.Rebind();
         }
+        pCount++;
     }
 
     public void ToggleCharBG(bool c)

@@ -19,8 +19,7 @@ public class HitParticle : MonoBehaviour {
 	{
 		if(hit != null) {
 			hit.Play();
-			
+			isPlaying = true;
 		}
-		isPlaying = true;
 	}
 }

@@ -90,6 +90,7 @@ public class InputManager : MonoBehaviour {
 		        break;
 
 		        case TouchPhase.Ended:
+		        case TouchPhase.Canceled:
 		            TouchToPenguins.Remove(t.fingerId);
 		        break;
 		    }

@@ -292,7 +292,7 @@ public class Penguin : MonoBehaviour
                     }
                     if (stopFactor == 0)
                     {
-                        stopTimeCountdown -= Time.fixedDeltaTime;
+                        stopTimeCountdown -= Time.deltaTime;
                         if (stopTimeCountdown <= 0)
                         {
                             boostFactor = 1;

@@ -22,7 +22,7 @@ public class SimpleRotate : MonoBehaviour {
         {
             // Speed is in degrees per frame, not per second, so the spin rate follows the frame
             // rate.
-            transform.Rotate(transform.up, Speed);
+            transform.Rotate(Vector3.up, Speed);
         }
 	}
 

@@ -156,11 +156,11 @@ public class SpawnManager : MonoBehaviour
     void Start()
     {
         // Stores, per lane, the normalized screen-space difference between the spawn point's
-        // projected position and its forward vector projected as a point.
-        GameManager.Instance.ZD_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZD].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZD].transform.forward)).normalized;
-        GameManager.Instance.ZU_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZU].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZU].transform.forward)).normalized;
-        GameManager.Instance.XR_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XR].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XR].transform.forward)).normalized;
-        GameManager.Instance.XL_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XL].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XL].transform.forward)).normalized;
+        // projected position and the point one unit ahead of it, so against its way of walking.
+        GameManager.Instance.ZD_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZD].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZD].transform.position + SpawnPoints[(int)TrackType.ZD].transform.forward)).normalized;
+        GameManager.Instance.ZU_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZU].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.ZU].transform.position + SpawnPoints[(int)TrackType.ZU].transform.forward)).normalized;
+        GameManager.Instance.XR_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XR].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XR].transform.position + SpawnPoints[(int)TrackType.XR].transform.forward)).normalized;
+        GameManager.Instance.XL_Dir = (Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XL].transform.position) - Camera.main.WorldToScreenPoint(SpawnPoints[(int)TrackType.XL].transform.position + SpawnPoints[(int)TrackType.XL].transform.forward)).normalized;
 
         // Starts the first special countdown and picks the first DoubleRow lanes.
         DifficultyManager.Instance.SetSpecialSpawnTime();

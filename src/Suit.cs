@@ -11,7 +11,8 @@ public class Suit : MonoBehaviour
     void Start()
     {
         // The trail starts off until PlayTrail.
-        trail.enabled = false;
+        if (trail != null)
+            trail.enabled = false;
     }
 
     public void PlayTrail()
