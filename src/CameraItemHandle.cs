@@ -181,13 +181,13 @@ public class CameraItemHandle : MonoBehaviour
     {
         if(GameManager.Instance.Purchase(gp.chestCost))
         {
-            PenguinSuit.Type g =  PenguinData.Instance.GetChestPenguin(gp.currentTier);
+            PenguinSuit.Type suit = PenguinData.Instance.GetChestPenguin(gp.currentTier);
 
             currentOpeningCost = gp.chestCost;
 
-            isDuplicateOpen = PenguinSuit.Instance.UnlockType(g);
+            isDuplicateOpen = PenguinSuit.Instance.UnlockType(suit);
 
-            suitFromChest = g;
+            suitFromChest = suit;
 
             GameUI.Instance.gatchaPanel.UpdateGatchaCoinDisplay();
             GameUI.Instance.gatchaPanel.HideChestName();
@@ -377,16 +377,16 @@ public class CameraItemHandle : MonoBehaviour
         }
     }
 
-    private void AnimateBoxSizes(GameObject larger, GameObject sma1, GameObject oth)
+    private void AnimateBoxSizes(GameObject larger, GameObject smaller, GameObject other)
     {
         larger.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutSine).OnComplete(delegate { VibrationManager.Instance.TriggerLightImpact(); });
-        sma1.transform.DOScale(Vector3.one * Tunables.Instance.otherGatchaBoxScaleSize, 0.3f).SetEase(Ease.OutSine);
+        smaller.transform.DOScale(Vector3.one * Tunables.Instance.otherGatchaBoxScaleSize, 0.3f).SetEase(Ease.OutSine);
 
         GatchaOpening lGatcha = larger.GetComponent<GatchaOpening>();
         GameUI.Instance.gatchaPanel.UpdateChestInfo(lGatcha);
 
-        otherBoxOne = sma1;
-        otherBoxTwo = oth;
+        otherBoxOne = smaller;
+        otherBoxTwo = other;
         gatchaBoxSelected = lGatcha;
         selectedBoxPrice = gatchaBoxSelected.Cost();
     }
@@ -735,9 +735,9 @@ public class CameraItemHandle : MonoBehaviour
 
                     charParent.transform.localPosition = new Vector3(currentDiv, charDisplayHeight, 0);
 
-                    bool p = PenguinSuit.Instance.CheckLock(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
-                    bool g = PenguinSuit.Instance.IsEnabledType(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
-                    if (!g)
+                    bool p = PenguinSuit.Instance.IsUnlocked(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
+                    bool isEnabled = PenguinSuit.Instance.IsEnabledType(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
+                    if (!isEnabled)
                     {
                         Zzz.SetActive(true);
                     }
@@ -771,8 +771,8 @@ public class CameraItemHandle : MonoBehaviour
                 charObjects[prevAnimatingChar].GetComponent<PenguinDisplay>().SetIdle();
                 charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().SetExcited();
 
-                bool n = PenguinSuit.Instance.CheckLock(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
-                GameUI.Instance.iapPanel.ShowCharacterLock(!n, (PenguinSuit.Type)currentSelectedChar);
+                bool isUnlocked = PenguinSuit.Instance.IsUnlocked(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
+                GameUI.Instance.iapPanel.ShowCharacterLock(!isUnlocked, (PenguinSuit.Type)currentSelectedChar);
                 
                 PenguinSuit.Instance.currentSelectedType = (PenguinSuit.Type)currentSelectedChar;
 

@@ -343,28 +343,28 @@ public class GameManager : MonoBehaviour
 		UpdateWallet(coinMul);
 	}
 
-	public void UpdateWallet(int coinMul)
+	public void UpdateWallet(int amount)
 	{
-		coinCountMain += coinMul;
+		coinCountMain += amount;
 		ObscuredPrefs.SetInt("coin", coinCountMain);
 		GameUI.Instance.OnUpdateCoinDisplay();
 	}
 
-	public bool CanPurchase(int a)
+	public bool CanPurchase(int cost)
 	{
 		bool flag = false;
-		if (coinCountMain >= a)
+		if (coinCountMain >= cost)
 		{
 			flag = true;
 		}
 		return flag;
 	}
 
-	public bool Purchase(int a)
+	public bool Purchase(int cost)
 	{
-		if (coinCountMain >= a)
+		if (coinCountMain >= cost)
 		{
-			UpdateWallet(-a);
+			UpdateWallet(-cost);
 			return true;
 		}
 		return false;

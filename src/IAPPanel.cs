@@ -114,7 +114,7 @@ public class IAPPanel : MonoBehaviour {
 		iapRarityObject.transform.DOScale(1f, 0.2f).SetEase(Ease.OutBack);
 	}
 
-	public void ShowCharacterLock(bool b, PenguinSuit.Type type = PenguinSuit.Type.Normal)
+	public void ShowCharacterLock(bool isLocked, PenguinSuit.Type type = PenguinSuit.Type.Normal)
 	{
 		selectedType = type;
 		
@@ -137,7 +137,7 @@ public class IAPPanel : MonoBehaviour {
 		}
 		RunRarity(pd.rarity);
 
-		if (b) {
+		if (isLocked) {
 			iapButtonObject.transform.DOScale(1f, 0.3f).SetEase(Ease.OutBack);
 			lockIcon.transform.DOScale(1f, 0.3f).SetEase(Ease.OutBack);
 			iapToggleObject.transform.DOScale(0f, 0.3f).SetEase(Ease.OutBack);

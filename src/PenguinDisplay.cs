@@ -49,7 +49,7 @@ public class PenguinDisplay : MonoBehaviour
             return;
         }
 
-        if (PenguinSuit.Instance.CheckLock(currentType) == false || 
+        if (PenguinSuit.Instance.IsUnlocked(currentType) == false || 
             PenguinSuit.Instance.IsEnabledType(currentType) == false)
         {
             penguinEmotion.SetEmotion(PenguinEmotion.Emotion.Sleep);

@@ -129,35 +129,35 @@ public class PenguinSuit : MonoBehaviour
             ObscuredPrefs.SetInt(Type.Normal.ToString(), 1);
         }
 
-        foreach (Type color in System.Enum.GetValues(typeof(Type)))
+        foreach (Type type in System.Enum.GetValues(typeof(Type)))
         {
-            int goop = -1;
-            if (color == Type.Normal)
+            int savedUnlock = -1;
+            if (type == Type.Normal)
             {
-                goop = ObscuredPrefs.GetInt(color.ToString(), 1);
-                unlockedSuits.Add(color);
+                savedUnlock = ObscuredPrefs.GetInt(type.ToString(), 1);
+                unlockedSuits.Add(type);
             }
             else
             {
-                goop = ObscuredPrefs.GetInt(color.ToString(), 0);
+                savedUnlock = ObscuredPrefs.GetInt(type.ToString(), 0);
             }
 
-            if (goop == 0)
+            if (savedUnlock == 0)
             {
-                lockedSuits.Add(color);
+                lockedSuits.Add(type);
             }
             else
             {
-                unlockedSuits.Add(color);
+                unlockedSuits.Add(type);
             }
         }
 
         //Are they enabled (for play)
         foreach (Type type in System.Enum.GetValues(typeof(Type)))
         {
-            int goop = ObscuredPrefs.GetInt(type.ToString() + "e", 0);
+            int savedEnable = ObscuredPrefs.GetInt(type.ToString() + "e", 0);
 
-            if (goop == 1)
+            if (savedEnable == 1)
             {
                 enabledSuits.Add(type);
             }
@@ -209,7 +209,7 @@ public class PenguinSuit : MonoBehaviour
         return false;
     }
 
-    public bool CheckLock(Type t)
+    public bool IsUnlocked(Type t)
     {
         if (unlockedSuits.Contains(t))
         {

@@ -111,7 +111,7 @@ public class SettingsTests
 		Assert.Equal(wallet.ToString(), Play.Text("coinMenuDisplay"));
 		Assert.Equal(best.ToString(), Play.Text("scoreMenuDisplay"));
 		Assert.True(Play.CanPress("playButton"));
-		Assert.True(PenguinSuit.Instance.CheckLock(PenguinSuit.Type.Tux));
+		Assert.True(PenguinSuit.Instance.IsUnlocked(PenguinSuit.Type.Tux));
 		Assert.NotEmpty(Play.Penguins());
 		Assert.All(Play.Penguins(), p => Assert.Equal("Tux", p.currentSuit.name));
 		Settings();

@@ -137,7 +137,7 @@ public class ShopTests
 		Play.Click("iapButtonObject");
 		Play.Wait(1.5f);
 		Assert.True(Play.Shows("UNFORTUNATELY THE PURCHASE HAS FAILED."));
-		Assert.False(PenguinSuit.Instance.CheckLock(suit));
+		Assert.False(PenguinSuit.Instance.IsUnlocked(suit));
 		Assert.Equal(0, ObscuredPrefs.GetInt(suit.ToString()));
 		Play.Click("okDisplay");
 		Play.Wait(1);
@@ -148,7 +148,7 @@ public class ShopTests
 			Play.Wait(1);
 		}
 		finally { FakeStore.Paid = false; }
-		Assert.True(PenguinSuit.Instance.CheckLock(suit));
+		Assert.True(PenguinSuit.Instance.IsUnlocked(suit));
 		Assert.Equal(1, ObscuredPrefs.GetInt(suit.ToString()));
 		Assert.False(Play.CanPress("iapButtonObject"));
 		Assert.False(Play.Shows("FAILED"));
