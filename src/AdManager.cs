@@ -122,10 +122,9 @@ public class AdManager : MonoBehaviour
                     GameManager.Instance.allowPause = true;
                     break;
                 case AdType.Double:
-                    // The coin count is truncated to an int and doubled, so 30 coins add 60 to the
-                    // wallet.
-                    GameManager.Instance.UpdateWallet((int)GameManager.Instance.coinCount * 2);
-                    GameUI.Instance.WatchedCoin((int)GameManager.Instance.coinCount * 2); //Doubles the coin count
+                    // The coin count is doubled, so 30 coins add 60 to the wallet.
+                    GameManager.Instance.UpdateWallet(GameManager.Instance.coinCount * 2);
+                    GameUI.Instance.WatchedCoin(GameManager.Instance.coinCount * 2); //Doubles the coin count
                     break;
                 case AdType.Reward:
                     GameManager.Instance.ResetAdTimer();

@@ -630,9 +630,7 @@ public class CameraItemHandle : MonoBehaviour
                 lastDragDistanceAbs = Mathf.Abs(lastDragDistance) / (Screen.width * 0.3f);
 
                 float worldScreenL = Camera.main.orthographicSize * Camera.main.aspect * 2;
-                float dragDist = 0;
-
-                dragDist = lastDragDistance * (worldScreenL / Camera.main.scaledPixelWidth);
+                float dragDist = lastDragDistance * (worldScreenL / Camera.main.scaledPixelWidth);
 
                 deltaX = dragDist - prevX;
 
@@ -658,8 +656,7 @@ public class CameraItemHandle : MonoBehaviour
             else if (Input.GetMouseButton(0))
             {
                 dragPosition = inputPosition;
-                float dragDist = 0;
-                dragDist = dragPosition.x - clickPosition.x;
+                float dragDist = dragPosition.x - clickPosition.x;
 
                 currentPenguinGatcha.UpdateDrag(dragDist);
             }
@@ -688,9 +685,7 @@ public class CameraItemHandle : MonoBehaviour
 
                 dragPosition = inputPosition;
 
-                float dragDist = 0;
-
-                dragDist = dragPosition.x - clickPosition.x;
+                float dragDist = dragPosition.x - clickPosition.x;
                 float worldScreenL = Camera.main.orthographicSize * Camera.main.aspect * 2;
 
                 dragDist = dragDist * (worldScreenL / Camera.main.scaledPixelWidth);
@@ -706,13 +701,13 @@ public class CameraItemHandle : MonoBehaviour
 
                 currentDiv = charParent.transform.localPosition.x;
                 targetDiv = Mathf.RoundToInt(currentDiv / charDistance) * charDistance;
-                targetDiv = Mathf.Clamp(targetDiv, -(float)(charObjects.Count - 1) * charDistance, 0);
+                targetDiv = Mathf.Clamp(targetDiv, -(charObjects.Count - 1) * charDistance, 0);
             }
             else
             {
-                if (Mathf.Abs(velocity) > Mathf.Abs(0.2f))
+                if (Mathf.Abs(velocity) > 0.2f)
                 {
-                    if (charParent.transform.localPosition.x + velocity > 0 || charParent.transform.localPosition.x + velocity < -(float)(charObjects.Count - 1) * charDistance)
+                    if (charParent.transform.localPosition.x + velocity > 0 || charParent.transform.localPosition.x + velocity < -(charObjects.Count - 1) * charDistance)
                     {
                         velocity = 0;
                     
@@ -725,7 +720,7 @@ public class CameraItemHandle : MonoBehaviour
 
                     currentDiv = charParent.transform.localPosition.x;
                     targetDiv = Mathf.RoundToInt(currentDiv / charDistance) * charDistance;
-                    targetDiv = Mathf.Clamp(targetDiv, -(float)(charObjects.Count - 1) * charDistance, 0);
+                    targetDiv = Mathf.Clamp(targetDiv, -(charObjects.Count - 1) * charDistance, 0);
                 }
                 else
                 {
@@ -735,7 +730,6 @@ public class CameraItemHandle : MonoBehaviour
 
                     charParent.transform.localPosition = new Vector3(currentDiv, charDisplayHeight, 0);
 
-                    bool p = PenguinSuit.Instance.IsUnlocked(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
                     bool isEnabled = PenguinSuit.Instance.IsEnabledType(charObjects[currentSelectedChar].GetComponent<PenguinDisplay>().currentType);
                     if (!isEnabled)
                     {

@@ -352,12 +352,7 @@ public class GameManager : MonoBehaviour
 
 	public bool CanPurchase(int cost)
 	{
-		bool flag = false;
-		if (coinCountMain >= cost)
-		{
-			flag = true;
-		}
-		return flag;
+		return coinCountMain >= cost;
 	}
 
 	public bool Purchase(int cost)

@@ -99,7 +99,7 @@ public class SpawnManager : MonoBehaviour
     /// <summary>
     /// Seconds between DoubleRow pairs, restarted at 0.3 after each pair.
     /// </summary>
-    private float doubleRowDelay = 0f + 0.3f;
+    private float doubleRowDelay = 0.3f;
     /// <summary>
     /// Pairs left in a DoubleRow wave; three pairs means six penguins.
     /// </summary>
@@ -457,7 +457,7 @@ public class SpawnManager : MonoBehaviour
                         CreatePenguinAt(doubleRowTrackX);
                         spawnNumber += 1;
                         CreatePenguinAt(doubleRowTrackZ);
-                        doubleRowDelay = 0f + 0.3f;
+                        doubleRowDelay = 0.3f;
                         doubleRowCounter--;
                     }
                     if (doubleRowCounter <= 0)
@@ -479,8 +479,8 @@ public class SpawnManager : MonoBehaviour
     /// </summary>
     public void SetDoubleRow()
     {
-        doubleRowTrackX = (TrackType)(UnityEngine.Random.Range(0,2)==0?(int)TrackType.XL:(int)TrackType.XR);
-        doubleRowTrackZ = (TrackType)(UnityEngine.Random.Range(0, 2) == 0 ? (int)TrackType.ZD : (int)TrackType.ZU);
+        doubleRowTrackX = UnityEngine.Random.Range(0, 2) == 0 ? TrackType.XL : TrackType.XR;
+        doubleRowTrackZ = UnityEngine.Random.Range(0, 2) == 0 ? TrackType.ZD : TrackType.ZU;
     }
 
     /// <summary>
